@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class SharkEvent : StepSequence
+{
+	protected override void Start()
+	{
+		base.Start();
+		Singleton<GameManager>.Instance.nextButton.Show(false);
+	}
+
+	public void OnDoneClick()
+	{
+		Singleton<GameManager>.Instance.backButton.Hide(false);
+		Singleton<Game>.Instance.CompleteRandomEvent(canvasGroup.Hide(false).WaitForCompletion());
+	}
+}

@@ -1,0 +1,127 @@
+using System.Collections.Generic;
+using DG.Tweening;
+using UnityEngine;
+
+public class PlayerSetup : MonoBehaviour
+{
+    public CanvasGroup canvasGroup;
+    public CanvasGroup characterSelection;
+    public CanvasGroup playerSetup;
+    public CharacterToggle[] characterToggles;
+    public CharacterVariant[] characterVariants;
+    public UnityEngine.UI.Text playerSetupHeadline;
+    public UnityEngine.UI.InputField playerName;
+    public CanvasGroup doneButton;
+    public CanvasGroup nextButton;
+    CharacterToggle selectedCharacterToggle;
+
+    void Start()
+    {
+        var players = GameManager.Instance.Players;
+        foreach (var characterToggle in characterToggles)
+        {
+            characterToggle.button.onClick.AddListener(() =>
+            {
+                OnCharacterToggleClicked(characterToggle);
+            });
+            if (players != null)
+            {
+                var existingPlayer = players.Find((Player player) =>
+                {
+                    return player.character == characterToggle.character;
+                });
+                if (existingPlayer != null)
+                {
+                    characterToggle.playerName.text = existingPlayer.name;
+                    characterToggle.IsOn = true;
+                }
+            }
+        }
+        UpdateNextButton();
+        Utility.Show(canvasGroup, hide: false);
+        Utility.Show(GameManager.Instance.helpButton, hide: false);
+        Utility.Show(GameManager.Instance.settingsButton.canvasGroup, hide: false);
+    }
+
+    public void OnCharacterToggleClicked(CharacterToggle characterToggle)
+    {
+        if (characterToggle.IsOn)
+        {
+            characterToggle.IsOn = false;
+            UpdateNextButton();
+            return;
+        }
+        selectedCharacterToggle = characterToggle;
+        var character = characterToggle.character;
+        foreach (var characterVariant in characterVariants)
+        {
+            characterVariant.Character = character;
+        }
+        playerSetupHeadline.text = character.FullName;
+        playerName.text = characterToggle.playerName.text;
+        if (string.IsNullOrEmpty(playerName.text)) playerName.text = character.Name;
+        var sequence = DOTween.Sequence();
+        sequence.Append(Utility.Hide(characterSelection, hide: false));
+        sequence.Append(Utility.Show(playerSetup, hide: false));
+        sequence.AppendCallback(playerName.ActivateInputField);
+    }
+
+    public void OnPlayerNameEndEdit()
+    {
+        Utility.Show(doneButton, hide: false);
+    }
+
+    public void OnDoneClick()
+    {
+        var playerNameString = playerName.text;
+        if (!string.IsNullOrEmpty(playerNameString))
+        {
+            selectedCharacterToggle.playerName.text = playerNameString;
+            selectedCharacterToggle.IsOn = true;
+            UpdateNextButton();
+        }
+        var sequence = DOTween.Sequence();
+        sequence.Append(Utility.Hide(playerSetup, hide: false));
+        sequence.AppendCallback(() =>
+        {
+            Utility.Init(doneButton, hide: false);
+        });
+        sequence.Append(Utility.Show(characterSelection, hide: false));
+    }
+
+    public void OnNextClick()
+    {
+        var players = new List<Player>();
+        foreach (var characterToggle in characterToggles)
+        {
+            if (characterToggle.IsOn)
+            {
+                players.Add(new Player
+                {
+                    name = characterToggle.playerName.text,
+                    character = characterToggle.character
+                });
+            }
+        }
+        GameManager.Instance.StartGame(players);
+        GameManager.Instance.SwitchActiveScene(GameManager.Instance.IsTutorialEnabled ? "Tutorial" : "SharkPlacement", Utility.Hide(canvasGroup, hide: false).WaitForCompletion());
+    }
+
+    void UpdateNextButton()
+    {
+        int playerCount = 0;
+        foreach (var characterToggle in characterToggles)
+        {
+            if (characterToggle.IsOn)
+            {
+                playerCount++;
+                if (playerCount >= 2)
+                {
+                    Utility.Init(nextButton, hide: true);
+                    return;
+                }
+            }
+        }
+        Utility.Hide(nextButton, hide: false);
+    }
+}

@@ -1,0 +1,79 @@
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Turn19 : TutorialStep
+{
+    public DynamicMarker marker;
+
+    protected override Tween DoShow(bool isForwards)
+    {
+        Singleton<Tutorial>.Instance.scoreConfirmButton.GetComponent<Button>().onClick.AddListener(Singleton<Tutorial>.Instance.OnNextClick);
+
+        Sequence sequence = DOTween.Sequence();
+
+        sequence.Append(Utility.Show(canvasGroup));
+        sequence.Join(Utility.Show(Singleton<Tutorial>.Instance.scoreConfirmButton));
+
+        if (isForwards == false)
+        {
+            CharacterButton selectedCharacterButton = Singleton<Tutorial>.Instance.characterButtons[marker.Character.id];
+            sequence.InsertCallback(0, () =>
+            {
+                Singleton<Tutorial>.Instance.ScoreCharacter = marker.Character;
+
+                selectedCharacterButton.transform.localScale = Vector3.one;
+                selectedCharacterButton.Select().Complete(true);
+                selectedCharacterButton.gameObject.SetActive(true);
+
+                foreach (ScoreToggle toggle in Singleton<Tutorial>.Instance.scoreToggles)
+                {
+                    toggle.transform.localScale = Vector3.one;
+                }
+
+                ScoreToggle scoreToggle1 = Singleton<Tutorial>.Instance.scoreToggles[1];
+                ScoreToggle scoreToggle7 = Singleton<Tutorial>.Instance.scoreToggles[7];
+
+                scoreToggle1.scoreTransform.anchoredPosition = Game.SCORE_TOGGLE_TARGET_DEFAULT - scoreToggle1.rectTransform.anchoredPosition;
+                scoreToggle7.scoreTransform.anchoredPosition = Game.SCORE_TOGGLE_TARGET_MULTIPLIER - scoreToggle7.rectTransform.anchoredPosition;
+            });
+
+            sequence.Join(selectedCharacterButton.canvasGroup.DOFade(0, 0.25f).From().SetEase(Ease.Linear));
+
+            sequence.Join(Utility.Show(Singleton<Tutorial>.Instance.scoreInput));
+        }
+
+        return sequence;
+    }
+
+    protected override Tween DoHide(bool isForwards)
+    {
+        Singleton<Tutorial>.Instance.scoreConfirmButton.GetComponent<Button>().onClick.RemoveListener(Singleton<Tutorial>.Instance.OnNextClick);
+
+        ScoreToggle[] toggles = Singleton<Tutorial>.Instance.scoreToggles;
+
+        Sequence sequence = DOTween.Sequence();
+
+        sequence.Append(Utility.Hide(canvasGroup));
+        sequence.Join(Utility.Hide(Singleton<Tutorial>.Instance.scoreConfirmButton));
+
+        if (isForwards)
+        {
+            sequence.Join(Utility.Hide(Singleton<Tutorial>.Instance.scoreInput));
+
+            sequence.Join(Singleton<Tutorial>.Instance.characterButtons[marker.Character.id].Deselect());
+
+            sequence.AppendCallback(() =>
+            {
+                toggles[1].scoreTransform.anchoredPosition = Vector2.zero;
+                toggles[7].scoreTransform.anchoredPosition = Vector2.zero;
+            });
+        }
+        else
+        {
+            sequence.Join(toggles[7].scoreTransform.DOAnchorPos(Vector2.zero, 0.25f));
+        }
+
+        return sequence;
+    }
+}

@@ -1,0 +1,45 @@
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Turn22 : TutorialStep
+{
+    public LocalizedText text;
+    public Graphic highlight;
+    public DynamicMarker marker;
+
+    private void Start()
+    {
+        text.Arguments = new object[] { marker.Character.NominativePlural };
+    }
+
+    protected override Tween DoShow(bool isForwards)
+    {
+        if (isForwards == true)
+        {
+            Sequence sequence = DOTween.Sequence();
+
+            sequence.Append(Utility.Show(canvasGroup));
+            sequence.Append(Utility.Show(highlight));
+
+            return sequence;
+        }
+
+        return Utility.Show(canvasGroup);
+    }
+
+    protected override Tween DoHide(bool isForwards)
+    {
+        if (isForwards == true)
+        {
+            return Utility.Hide(canvasGroup);
+        }
+
+        Sequence sequence = DOTween.Sequence();
+
+        sequence.Append(Utility.Hide(canvasGroup));
+        sequence.Join(Utility.Hide(highlight));
+
+        return sequence;
+    }
+}
