@@ -55,7 +55,7 @@ public class Login : MonoBehaviour
     {
         Utility.Init(emailAddress.errorBorder, hide: false);
         Utility.Init(password.errorBorder, hide: false);
-        errorMessage.Init(hide: false);
+        errorMessage.Init(isShown: false);
     }
 
     public void OnCreateAccountClick()

@@ -24,7 +24,7 @@ public class PasswordReset : MonoBehaviour
         Utility.Init(success, hide: false);
         emailAddress.inputField.text = loginEmailAddress.inputField.text;
         Utility.Init(emailAddress.errorBorder, hide: false);
-        errorMessage.Init(hide: false);
+        errorMessage.Init(isShown: false);
     }
 
     public void OnSendClick()

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SettingsButton : MonoBehaviour
+{
+    public CanvasGroup canvasGroup;
+}
