@@ -1,4 +1,5 @@
 using DG.Tweening;
+using UnityEngine;
 
 public class Markers6 : TutorialStep
 {

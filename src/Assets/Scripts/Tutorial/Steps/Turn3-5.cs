@@ -1,4 +1,5 @@
 using DG.Tweening;
+using UnityEngine;
 
 public class Turn35 : TutorialStep {
 	public CanvasGroup turnStep;
