@@ -18,7 +18,7 @@ using UnityEngine.UI;
 public class Host
 {
     public const float FrameTime = 1f / 30f;
-    private const int MaxFrames = 150;
+    private const int MaxFrames = 180;
     private const BindingFlags Members = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly;
 
     private static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
@@ -35,6 +35,7 @@ public class Host
         SceneManager.LoadSceneAsync("Main", LoadSceneMode.Additive);
         Frame();
         SceneManager.SetActiveScene(SceneManager.GetSceneByName("Main"));
+        Settle();
     }
 
     public string ActiveScene
@@ -46,8 +47,11 @@ public class Host
     public string Run(string command)
     {
         var console = Console.Out;
+        var errorConsole = Console.Error;
         var output = new StringWriter();
+        var log = new StringWriter();
         Console.SetOut(output);
+        Console.SetError(log);
         try
         {
             Execute(command.Trim());
@@ -57,11 +61,20 @@ public class Host
             Error(e);
         }
         Settle();
+        // the engine's log, less the exceptions' traces: each exception is one line
+        bool trace = false;
+        foreach (var line in log.ToString().Split('\n').Select(l => l.TrimEnd('\r')).Where(l => l.Length > 0))
+        {
+            trace = line.StartsWith("Exception: ") || (trace && char.IsWhiteSpace(line[0]));
+            if (!trace)
+                Console.WriteLine(line);
+        }
         foreach (var exception in EngineLoop.Exceptions.GroupBy(e => e.GetType().Name + e.Message + e.StackTrace).Select(g => g.First()))
             Error(exception);
         EngineLoop.Exceptions.Clear();
         Console.WriteLine("> " + ActiveScene);
         Console.SetOut(console);
+        Console.SetError(errorConsole);
         return output.ToString();
     }
 
@@ -244,15 +257,24 @@ public class Host
         var line = inputField != null ? " [input \"" + inputField.text + "\"]" : toggle != null ? (toggle.isOn ? " [on]" : " [off]") : "";
         if (transform.GetComponent<Button>() != null)
             line += " [button]";
-        if (text != null && text.color.a > 0f && !string.IsNullOrEmpty(text.text) && (transform.parent == null || transform.parent.GetComponent<InputField>() == null))
+        if (text != null && text.color.a > 0f && !string.IsNullOrEmpty(text.text) && (transform.parent == null || transform.parent.GetComponent<InputField>() == null || transform.parent.GetComponent<InputField>().textComponent != text))
             line += " \"" + text.text.Replace("\n", "\\n") + "\"";
         if (line.Length > 0)
             Console.WriteLine(path + line);
+        int same = 0;
+        Transform previous = null;
         foreach (Transform child in transform)
-            Show(child, path + "/" + child.name);
+        {
+            same = previous != null && previous.name == child.name ? same + 1 : 0;
+            previous = child;
+            if (same < 5 || child == transform.GetChild(transform.childCount - 1))
+                Show(child, path + "/" + child.name);
+            else if (same == 5)
+                Console.WriteLine(path + "/" + child.name + " ...");
+        }
     }
 
-    // Frames until no web request is pending, no tween of at most 5 s plays and no coroutine waits (at most 5 s more).
+    // Frames until no web request is pending, no tween of at most 6 s plays and no coroutine waits (at most 6 s more).
     private void Settle()
     {
         int idle = 0;

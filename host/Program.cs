@@ -7,7 +7,7 @@ public static class Program
     public static void Main(string[] args)
     {
         var apiUrl = Argument(args, "--api") ?? Environment.GetEnvironmentVariable("API_URL") ?? "http://127.0.0.1:5080";
-        var prefsPath = Argument(args, "--prefs") ?? Environment.GetEnvironmentVariable("PREFS_FILE") ?? Path.GetFullPath("playerprefs.txt");
+        var prefsPath = Argument(args, "--prefs") ?? Environment.GetEnvironmentVariable("PREFS_FILE") ?? Path.GetFullPath("player.prefs");
         var host = new Host(apiUrl, prefsPath);
         Console.Write(host.Run(string.Empty));
         string line;

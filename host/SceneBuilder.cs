@@ -204,11 +204,6 @@ public static class SceneBuilder
     }
 
     // Data and wiring helpers for the scene methods.
-    public static void Bind(Button button, UnityAction action)
-    {
-        button.onClick.AddListener(action);
-    }
-
     public static Button ButtonOf(Component component, UnityAction action)
     {
         var button = component.GetComponent<Button>() ?? component.gameObject.AddComponent<Button>();

@@ -56,11 +56,11 @@ public class Harness : IDisposable
         return Host.Run("show").Contains(text);
     }
 
-    // Logs in with an account that has agreed to the terms: Dashboard.
+    // Logs in with an account that has agreed to the terms and skips the profile the Dashboard opens first.
     public void LogIn(string email = "anna@example.com", string password = "secret1")
     {
         Server.AddAccount(email, password, true);
-        Run("type Login.emailAddress " + email, "type Login.password " + password, "call Login.OnLoginClick");
+        Run("type Login.emailAddress " + email, "type Login.password " + password, "call Login.OnLoginClick", "click Profile.cancelButtonText");
         Assert.Equal("Dashboard", Scene);
     }
 

@@ -38,6 +38,7 @@ public static class AccountScenes
         Parent(passwordReset.input.transform, passwordReset.emailAddress, passwordReset.errorMessage);
         Label(passwordReset.success.transform, "PasswordReset.Success", "label");
         Hidden(login.canvasGroup, login.logo, login.login, login.privacyPolicy, login.generalTerms, login.accountCreationSuccess, login.passwordReset);
+        login.passwordReset.gameObject.SetActive(false);
     }
 
     public static void Dashboard()
@@ -126,6 +127,8 @@ public static class AccountScenes
         Fill(passwordChange);
 
         Hidden(dashboard.canvasGroup, dateSelection.canvasGroup, countrySelection.canvasGroup, profile.emailAddressChange, profile.passwordChange);
+        foreach (var dialog in new[] { dateSelection.canvasGroup, countrySelection.canvasGroup, profile.emailAddressChange, profile.passwordChange })
+            dialog.gameObject.SetActive(false);
         profile.gameObject.SetActive(false);
     }
 }

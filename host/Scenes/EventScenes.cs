@@ -74,7 +74,7 @@ public static class EventScenes
         var root = Root("SeahorseEvent");
         var seahorseEvent = Add<SeahorseEvent>(root);
         seahorseEvent.score = 3;
-        seahorseEvent.speed = 100f;
+        seahorseEvent.speed = 25f;
         seahorseEvent.tutorialTextLocalizationKey = "SeahorseEvent.Tutorial";
         seahorseEvent.seahorseContainer = NewObject("seahorseContainer", seahorseEvent.transform);
         var seahorse = Add<Seahorse>(seahorseEvent.seahorseContainer, "seahorse");

@@ -161,6 +161,7 @@ public static class GameScenes
         var root = Root("SharkMovement");
         var sharkMovement = Build<SharkMovement>(root);
         Label(sharkMovement.transform, "SharkMovement.Text");
+        ButtonOf(sharkMovement.canvasGroup, sharkMovement.OnNextClick);
         Hidden(sharkMovement.canvasGroup);
     }
 

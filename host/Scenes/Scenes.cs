@@ -28,9 +28,7 @@ public static class Scenes
         Register("HookEvent", EventScenes.HookEvent);
         Register("SharkEvent", EventScenes.SharkEvent);
         Register("TreasureEvent", EventScenes.TreasureEvent);
-        var tutorial = Type.GetType("TutorialScene");
-        if (tutorial != null)
-            Register("Tutorial", (Action)Delegate.CreateDelegate(typeof(Action), tutorial.GetMethod("Build")));
+        Register("Tutorial", TutorialScene.Build);
     }
 
     private static void Register(string name, Action build)

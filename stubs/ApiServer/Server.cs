@@ -84,7 +84,7 @@ namespace ApiServer
             }
         }
 
-        public JObject Answer(string action, NameValueCollection query)
+        private JObject Answer(string action, NameValueCollection query)
         {
             string Get(string key) => query[key] ?? "";
             sessions.TryGetValue(Get("sid"), out var session);
@@ -138,13 +138,19 @@ namespace ApiServer
         public Account AddAccount(string email, string password, bool agreed)
         {
             var account = new Account { email = email, password = password, privacy = agreed, terms = agreed };
-            accounts.Add(account);
+            lock (accounts)
+            {
+                accounts.Add(account);
+            }
             return account;
         }
 
         public Account Find(string email)
         {
-            return accounts.FirstOrDefault(a => a.email == email || a.emailOld == email);
+            lock (accounts)
+            {
+                return accounts.FirstOrDefault(a => a.email == email || a.emailOld == email);
+            }
         }
 
         private JObject CreateAccount(string email, string password)
