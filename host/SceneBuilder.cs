@@ -218,7 +218,6 @@ public static class SceneBuilder
         {
             canvasGroup.alpha = 0f;
             canvasGroup.interactable = false;
-            canvasGroup.blocksRaycasts = false;
         }
     }
 

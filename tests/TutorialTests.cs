@@ -13,10 +13,7 @@ public class TutorialTests
         if (toggleIndex != null)
             return "click Tutorial.scoreToggles[" + toggleIndex.GetValue(null) + "]";
         if (step.GetType().GetField("pointer") != null)
-        {
-            h.Run("set Tutorial.characterButtons[" + h.Get(path + ".marker.Character.id") + "].canvasGroup.blocksRaycasts true");
             return "click Tutorial.characterButtons[" + h.Get(path + ".marker.Character.id") + "]";
-        }
         if (step is Turn9 || step is Turn19 || step is Turn28)
             return "click Tutorial.scoreConfirmButton";
         return step.GetComponent<UnityEngine.UI.Button>() != null ? "click " + path + ".canvasGroup" : "click Tutorial.nextButton";

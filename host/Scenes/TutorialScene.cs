@@ -66,11 +66,11 @@ public static class TutorialScene
         var multiplierMarkers = Objects(shownMarkers.transform, "multiplier", 5);
         foreach (var marker in multiplierMarkers)
             marker.localScale = Vector3.zero;
-        var swapped = new[] { Marker("swapped[0]", 1), Marker("swapped[1]", 2) };
-        var turn1 = Markers("turn1", 1, 3);
-        var turn2 = Markers("turn2", 2, 4);
+        var swapped = new[] { Marker("swapped[0]", 1, 0f, 0f), Marker("swapped[1]", 2, 60f, 0f) };
+        var turn1 = Markers("turn1", 1, 3, 1);
+        var turn2 = Markers("turn2", 2, 4, 2);
         turn2[3].isMultiplier = true;
-        var turn3 = Markers("turn3", 0, 7);
+        var turn3 = Markers("turn3", 0, 7, 3);
         var highlights = new Graphic[5];
         for (int i = 0; i < highlights.Length; i++)
         {
@@ -170,20 +170,20 @@ public static class TutorialScene
         return bag;
     }
 
-    // Markers on the board showing the character characterOffset after the player's own.
-    private static DynamicMarker[] Markers(string name, int characterOffset, int count)
+    // A row of markers on the board showing the character characterOffset after the player's own.
+    private static DynamicMarker[] Markers(string name, int characterOffset, int count, int row)
     {
         var markers = new DynamicMarker[count];
         for (int i = 0; i < count; i++)
-            markers[i] = Marker(name + "[" + i + "]", characterOffset);
+            markers[i] = Marker(name + "[" + i + "]", characterOffset, 60f * i, -47f * row);
         return markers;
     }
 
-    private static DynamicMarker Marker(string name, int characterOffset)
+    private static DynamicMarker Marker(string name, int characterOffset, float x, float y)
     {
         var marker = Build<DynamicMarker>(tutorial.board.transform, name);
         marker.characterOffset = characterOffset;
-        marker.rectTransform.anchoredPosition = new Vector2(60f * characterOffset, -47f * marker.transform.GetSiblingIndex());
+        marker.rectTransform.anchoredPosition = new Vector2(x, y);
         return marker;
     }
 }

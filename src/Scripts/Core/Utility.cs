@@ -14,7 +14,6 @@ public static class Utility
         canvasGroup.DOKill();
         canvasGroup.gameObject.SetActive(true);
         canvasGroup.interactable = true;
-        canvasGroup.blocksRaycasts = true;
         return canvasGroup.DOFade(1f, FADE_DURATION).SetEase(Ease.Linear).SetUpdate(hide);
     }
 
@@ -22,7 +21,6 @@ public static class Utility
     {
         canvasGroup.DOKill();
         canvasGroup.interactable = false;
-        canvasGroup.blocksRaycasts = false;
         return canvasGroup.DOFade(0f, FADE_DURATION).SetEase(Ease.Linear).SetUpdate(hide);
     }
 
@@ -31,7 +29,6 @@ public static class Utility
         canvasGroup.DOKill();
         canvasGroup.alpha = hide ? 1f : 0f;
         canvasGroup.interactable = hide;
-        canvasGroup.blocksRaycasts = hide;
     }
 
     public static Tween Show(this Graphic graphic, bool hide = true)
