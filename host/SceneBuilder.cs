@@ -126,7 +126,7 @@ public static class SceneBuilder
             return true;
         if (typeof(ScriptableObject).IsAssignableFrom(type) || type.IsInterface || type == typeof(string) || type.IsValueType || typeof(Delegate).IsAssignableFrom(type))
             return false;
-        return typeof(UnityEngine.Object).IsAssignableFrom(type) || (type.IsSerializable && type.GetConstructor(Type.EmptyTypes) != null && type.Assembly == typeof(Character).Assembly);
+        return typeof(UnityEngine.Object).IsAssignableFrom(type) || (Attribute.IsDefined(type, typeof(SerializableAttribute)) && type.GetConstructor(Type.EmptyTypes) != null && type.Assembly == typeof(Character).Assembly);
     }
 
     private static bool IsNull(object value)
