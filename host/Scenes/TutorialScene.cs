@@ -135,6 +135,9 @@ public static class TutorialScene
         (step.GetComponentInChildren<LocalizedText>() ?? Label(step.transform, key)).key = key;
         foreach (var graphic in step.GetComponentsInChildren<Image>())
             graphic.SetAlpha(0f);
+        var pointer = (Image)typeof(T).GetField("pointer")?.GetValue(step);
+        if (pointer != null)
+            Own<Pointer>(pointer).rectTransform = pointer.rectTransform;
         Hidden(step.canvasGroup);
         steps.Add(step);
         return step;
