@@ -114,6 +114,8 @@ public class GameTests
         Assert.Equal("ScoreCorrection", h.Scene);
         h.Run("type ScoreCorrection.playerDisplay.scoreInputField 7");
         Assert.Equal(7, h.Get<int>("GameManager.Players[0].score"));
+        h.Run("type ScoreCorrection.playerDisplay.scoreInputField 1");
+        Assert.Equal("Punkt", h.Get<string>("ScoreCorrection.playerDisplay.scoreLabel.text"));
     }
 
     [Fact]
@@ -132,6 +134,7 @@ public class GameTests
         Assert.True(h.Get<bool>("GameManager.IsLastTurn"));
         h.Run("click GameManager.nextButton", "click GameManager.nextButton", "click Game.turnSwap", "click Game.turnEndButton");
         Assert.Equal("Victory", h.Scene);
+        Assert.False(h.Get<bool>("GameManager.IsTutorialEnabled"));
     }
 
     [Fact]
