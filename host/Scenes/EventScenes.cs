@@ -49,10 +49,10 @@ public static class EventScenes
         step.character.transform.localScale = Vector3.zero;
     }
 
-    // An event told in two steps (next and back on GameManager's buttons), the second with the done button.
-    private static T Steps<T, T1, T2>() where T : StepSequence where T1 : Step where T2 : Step
+    // A scene told in two steps (next and back on GameManager's buttons); an event's second step has the done button.
+    public static T Steps<T, T1, T2>(string name = null) where T : StepSequence where T1 : Step where T2 : Step
     {
-        var name = typeof(T).Name;
+        name = name ?? typeof(T).Name;
         var root = Root(name);
         var sequence = Add<T>(root);
         sequence.steps = new Step[] { Add<T1>(sequence.transform, "steps[0]"), Add<T2>(sequence.transform, "steps[1]") };
@@ -63,8 +63,9 @@ public static class EventScenes
             Label(sequence.steps[i].transform, name + ".Step" + (i + 1), "info");
             Hidden(sequence.steps[i].canvasGroup);
         }
-        var done = (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), sequence, "OnDoneClick");
-        ButtonOf(Label(sequence.steps[1].transform, "Event.Done", "doneButton"), done);
+        var done = (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), sequence, "OnDoneClick", false, false);
+        if (done != null)
+            ButtonOf(Label(sequence.steps[1].transform, "Event.Done", "doneButton"), done);
         Hidden(sequence.canvasGroup);
         return sequence;
     }

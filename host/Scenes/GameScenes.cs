@@ -28,27 +28,12 @@ public static class GameScenes
 
     public static void SharkPlacement()
     {
-        StepScene("SharkPlacement");
+        EventScenes.Steps<StepSequence, EventTutorial1, EventTutorial2>("SharkPlacement");
     }
 
     public static void TutorialSelection()
     {
-        StepScene("TutorialSelection");
-    }
-
-    private static void StepScene(string name)
-    {
-        var root = Root(name);
-        var sequence = Add<StepSequence>(root);
-        sequence.steps = new Step[] { Add<EventTutorial1>(sequence.transform, "steps[0]"), Add<EventTutorial2>(sequence.transform, "steps[1]") };
-        Fill(sequence);
-        for (int i = 0; i < 2; i++)
-        {
-            Fill(sequence.steps[i]);
-            Label(sequence.steps[i].transform, name + ".Step" + (i + 1));
-            Hidden(sequence.steps[i].canvasGroup);
-        }
-        Hidden(sequence.canvasGroup);
+        EventScenes.Steps<StepSequence, EventTutorial1, EventTutorial2>("TutorialSelection");
     }
 
     // A player display as its prefab holds it: the score input field is the display's own (selecting it selects the display).
