@@ -112,6 +112,10 @@ public class AccountTests
         h.Run("call PasswordReset.OnNextClick");
         Assert.Equal(1f, Alpha(h, "Login.login"));
         Assert.Equal("eva@example.com", h.Get<string>("Login.emailAddress.inputField.text"));
+        h.Run("type Login.emailAddress eve@example.com", "call Login.OnPasswordResetClick");
+        Assert.Equal("eve@example.com", h.Get<string>("PasswordReset.emailAddress.inputField.text"));
+        h.Run("type PasswordReset.emailAddress eva@example.com", "call PasswordReset.OnSendClick");
+        Assert.Equal(1f, Alpha(h, "PasswordReset.success"));
     }
 
     [Fact]
@@ -166,6 +170,9 @@ public class AccountTests
         h.Run("type EmailAddressChange.password secret1", "call EmailAddressChange.OnOkClick", "call EmailAddressChange.OnSuccessOkClick");
         Assert.True(h.IsShown("emailAddress [input \"gina@example.org\"]"));
         Assert.Equal("gina@example.com", CustomPlayerPrefs.EmailAddressOld);
+        h.Run("call Profile.OnEmailAddressClick");
+        Assert.Equal(1f, Alpha(h, "EmailAddressChange.input"));
+        Assert.Equal("", h.Get<string>("EmailAddressChange.password.inputField.text"));
         h.Restart();
         Assert.Equal("Dashboard", h.Scene);
         File.Delete(h.PrefsPath);
@@ -182,6 +189,9 @@ public class AccountTests
         h.Run("click Dashboard.content.profileButton", "call Profile.OnPasswordClick", "type PasswordChange.currentPassword secret9",
             "type PasswordChange.newPassword secret2", "call PasswordChange.OnOkClick");
         Assert.Equal(L("Account.PasswordWrong"), Error(h, "PasswordChange"));
+        h.Run("call PasswordChange.OnCancelClick", "call Profile.OnPasswordClick");
+        Assert.Null(Error(h, "PasswordChange"));
+        Assert.Equal("", h.Get<string>("PasswordChange.currentPassword.inputField.text"));
         h.Run("type PasswordChange.currentPassword secret1", "type PasswordChange.newPassword abc", "call PasswordChange.OnOkClick");
         Assert.Equal(L("Account.PasswordTooShort", 6), Error(h, "PasswordChange"));
         h.Run("type PasswordChange.newPassword secret2", "call PasswordChange.OnOkClick");

@@ -166,9 +166,13 @@ public class GameTests
         for (int i = 0; i < events.Length - 1; i++)
         {
             Assert.True(Loaded(events[i]), events[i]);
-            h.Run("click GameManager.nextButton", "click " + events[i] + ".steps[1].doneButton");
+            h.Run("click GameManager.nextButton");
+            if (i > 0)
+                h.Run("click GameManager.nextButton", "click GameManager.backButton", "click GameManager.nextButton");
+            h.Run("click " + events[i] + ".steps[" + (i > 0 ? 2 : 1) + "].doneButton");
             Assert.False(Loaded(events[i]), events[i]);
             Assert.Equal(1f, Alpha(h, "Game.canvasGroup"));
+            Assert.False(h.Get<GameObject>("GameManager.nextButton.gameObject").activeSelf, events[i]);
             h.Run("set GameManager.AvailableRandomEventsStart[0] " + events[i + 1]);
             h.EndTurn();
         }
@@ -176,6 +180,7 @@ public class GameTests
         Assert.False(h.Get<bool>("GameManager.IsFlowAscending"));
         Assert.Empty(h.Get<List<string>>("GameManager.AvailableRandomEventsStart"));
         ScoreTurn(h);
+        Assert.Equal(-1f, h.Get<Vector3>("FlowIndicator.flowContainer.localScale").x);
         for (int i = 0; i < 20 && !Loaded("SeahorseEvent"); i++)
             h.Run("wait 1");
         h.Run("click SeahorseEvent.seahorse", "click SeahorseEvent.info.doneButton");

@@ -36,6 +36,7 @@ public static class AccountScenes
         passwordReset.connectionFailedKey = "Account.ConnectionFailed";
         Fill(passwordReset);
         Parent(passwordReset.input.transform, passwordReset.emailAddress, passwordReset.errorMessage);
+        Parent(passwordReset.success.transform, passwordReset.emailAddressText);
         Label(passwordReset.success.transform, "PasswordReset.Success", "label");
         Hidden(login.canvasGroup, login.logo, login.login, login.privacyPolicy, login.generalTerms, login.accountCreationSuccess, login.passwordReset);
         login.passwordReset.gameObject.SetActive(false);
@@ -116,6 +117,7 @@ public static class AccountScenes
         emailAddressChange.connectionFailedKey = "Account.ConnectionFailed";
         Fill(emailAddressChange);
         Parent(emailAddressChange.input.transform, emailAddressChange.emailAddress, emailAddressChange.password, emailAddressChange.errorMessage);
+        Parent(emailAddressChange.success.transform, emailAddressChange.emailAddressText);
         Label(emailAddressChange.success.transform, "EmailAddressChange.Success", "label");
 
         var passwordChange = profile.passwordChange.gameObject.AddComponent<PasswordChange>();

@@ -22,12 +22,12 @@ public static class EventScenes
 
     public static void BombEvent()
     {
-        Steps<BombEvent, BombEvent1, BombEvent2>().text.key = "BombEvent.Text";
+        Steps<BombEvent, BombEvent1, BombEvent2>(hasDoneStep: true).text.key = "BombEvent.Text";
     }
 
     public static void HookEvent()
     {
-        var hook = Steps<HookEvent, HookEvent1, HookEvent2>();
+        var hook = Steps<HookEvent, HookEvent1, HookEvent2>(hasDoneStep: true);
         var step = (HookEvent2)hook.steps[1];
         step.text.key = "HookEvent.Text";
         step.marker.SetActive(false);
@@ -37,35 +37,39 @@ public static class EventScenes
 
     public static void SharkEvent()
     {
-        Steps<SharkEvent, SharkEvent1, SharkEvent2>();
+        Steps<SharkEvent, SharkEvent1, SharkEvent2>(hasDoneStep: true);
     }
 
     public static void TreasureEvent()
     {
-        var treasure = Steps<TreasureEvent, TreasureEvent1, TreasureEvent2>();
+        var treasure = Steps<TreasureEvent, TreasureEvent1, TreasureEvent2>(hasDoneStep: true);
         var step = (TreasureEvent2)treasure.steps[1];
         step.text.key = "TreasureEvent.Text";
         step.treasureChest.localScale = Vector3.zero;
         step.character.transform.localScale = Vector3.zero;
     }
 
-    // A scene told in two steps (next and back on GameManager's buttons); an event's second step has the done button.
-    public static T Steps<T, T1, T2>(string name = null) where T : StepSequence where T1 : Step where T2 : Step
+    // A scene told in steps (next and back on GameManager's buttons); an event's last step has the done button. An event whose
+    // second step is a middle step (it hides the next button when left forwards) ends in a plain third step holding it.
+    public static T Steps<T, T1, T2>(string name = null, bool hasDoneStep = false) where T : StepSequence where T1 : Step where T2 : Step
     {
         name = name ?? typeof(T).Name;
         var root = Root(name);
         var sequence = Add<T>(root);
         sequence.steps = new Step[] { Add<T1>(sequence.transform, "steps[0]"), Add<T2>(sequence.transform, "steps[1]") };
+        if (hasDoneStep)
+            sequence.steps = new[] { sequence.steps[0], sequence.steps[1], Add<Step>(sequence.transform, "steps[2]") };
         Fill(sequence);
-        for (int i = 0; i < 2; i++)
+        for (int i = 0; i < sequence.steps.Length; i++)
         {
             Fill(sequence.steps[i]);
-            Label(sequence.steps[i].transform, name + ".Step" + (i + 1), "info");
+            if (i < 2)
+                Label(sequence.steps[i].transform, name + ".Step" + (i + 1), "info");
             Hidden(sequence.steps[i].canvasGroup);
         }
         var done = (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), sequence, "OnDoneClick", false, false);
         if (done != null)
-            ButtonOf(Label(sequence.steps[1].transform, "Event.Done", "doneButton"), done);
+            ButtonOf(Label(sequence.steps[sequence.steps.Length - 1].transform, "Event.Done", "doneButton"), done);
         Hidden(sequence.canvasGroup);
         return sequence;
     }

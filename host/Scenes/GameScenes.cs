@@ -103,6 +103,7 @@ public static class GameScenes
         game.scoreText.gameObject.SetActive(false);
         game.turnSwapText.gameObject.SetActive(false);
         game.turnSwapTime.gameObject.SetActive(false);
+        game.flowIndicator.gameObject.SetActive(false);
         Hidden(game.canvasGroup, game.turnStart, game.scoreInput, game.scoreConfirmButton, game.turnEndButton, game.flowIndicator);
     }
 

@@ -8,6 +8,7 @@ public class ValidatedInputField : MonoBehaviour
 
     public void DoReset()
     {
+        inputField.text = string.Empty;
         Utility.Init(errorBorder, false);
     }
 }

@@ -21,12 +21,14 @@ public static class Utility
     {
         canvasGroup.DOKill();
         canvasGroup.interactable = false;
-        return canvasGroup.DOFade(0f, FADE_DURATION).SetEase(Ease.Linear).SetUpdate(hide);
+        return canvasGroup.DOFade(0f, FADE_DURATION).SetEase(Ease.Linear).SetUpdate(hide)
+            .OnComplete(() => canvasGroup.gameObject.SetActive(false));
     }
 
     public static void Init(this CanvasGroup canvasGroup, bool hide = true)
     {
         canvasGroup.DOKill();
+        canvasGroup.gameObject.SetActive(hide);
         canvasGroup.alpha = hide ? 1f : 0f;
         canvasGroup.interactable = hide;
     }
@@ -41,12 +43,14 @@ public static class Utility
     public static Tween Hide(this Graphic graphic, bool hide = true)
     {
         graphic.DOKill();
-        return graphic.DOFade(0f, FADE_DURATION).SetEase(Ease.Linear).SetUpdate(hide);
+        return graphic.DOFade(0f, FADE_DURATION).SetEase(Ease.Linear).SetUpdate(hide)
+            .OnComplete(() => graphic.gameObject.SetActive(false));
     }
 
     public static void Init(this Graphic graphic, bool hide = true)
     {
         graphic.DOKill();
+        graphic.gameObject.SetActive(hide);
         graphic.SetAlpha(hide ? 1f : 0f);
     }
 
