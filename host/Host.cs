@@ -156,7 +156,7 @@ public class Host
     {
         var target = Get(path);
         var gameObject = GameObjectOf(target);
-        if (!IsClickable(gameObject, target as Selectable))
+        if (!IsClickable(gameObject, target as Selectable ?? gameObject.GetComponent<Selectable>()))
             return;
         var button = target as Button ?? gameObject.GetComponent<Button>();
         var toggle = target as Toggle ?? gameObject.GetComponent<Toggle>();

@@ -1,5 +1,7 @@
 // Tests of the account jobs (DESIGN.md, jobs 1-9) and the error codes they rest on, driven through the host's commands.
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
@@ -29,6 +31,30 @@ public class AccountTests
         return request.GetChildErrorCode(child);
     }
 
+    // The URL and the body of the request that the commands send, caught by a listener of the test's own.
+    private static string[] Sent(Harness h, params string[] commands)
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        var address = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        using var listener = new HttpListener();
+        listener.Prefixes.Add(address + "/");
+        listener.Start();
+        var sent = listener.GetContextAsync().ContinueWith(context =>
+        {
+            var body = new StreamReader(context.Result.Request.InputStream).ReadToEnd();
+            context.Result.Response.Close();
+            return new[] { context.Result.Request.RawUrl, body };
+        });
+        var apiUrl = h.Get<string>("GameManager.apiUrl");
+        h.Run("set GameManager.apiUrl " + address);
+        h.Run(commands);
+        h.Run("set GameManager.apiUrl " + apiUrl);
+        Assert.True(sent.Wait(10000), "no request");
+        return sent.Result;
+    }
+
     [Fact]
     public void StartLogsInByItselfWithTheSavedCredentials()
     {
@@ -54,7 +80,11 @@ public class AccountTests
         h.Run("type Login.emailAddress ben@example.com", "type Login.password secret2", "call Login.OnLoginClick");
         Assert.Equal(L("Login.CredentialsWrong"), Error(h, "Login"));
         Assert.Equal(1f, Alpha(h, "Login.password.errorBorder"));
-        h.Run("type Login.password secret1", "call Login.OnLoginClick");
+        h.Run("type Login.password secret1");
+        var sent = Sent(h, "call Login.OnLoginClick");
+        Assert.DoesNotContain("secret1", sent[0]);
+        Assert.Contains("password=secret1", sent[1]);
+        h.Run("call Login.OnLoginClick");
         Assert.Equal("Dashboard", h.Scene);
         Assert.Equal("ben@example.com", CustomPlayerPrefs.EmailAddress);
     }
@@ -152,6 +182,11 @@ public class AccountTests
         Assert.True(h.IsShown("userName \"Finn Berg\""));
         h.Run("click Dashboard.content.profileButton");
         Assert.True(h.IsShown("country [input \"Österreich\"]") && h.IsShown("dateOfBirth [input \"01.01.1991\"]"));
+        h.Server.Stop();
+        h.Run("type Profile.firstName Greta", "click Profile.saveButtonText");
+        Assert.Equal(1f, Alpha(h, "Profile.input"));
+        Assert.Equal("Finn", h.Get<string>("GameManager.User.firstName"));
+        Assert.Equal("Finn Berg", h.Get<string>("Dashboard.userName.text"));
     }
 
     [Fact]
@@ -167,7 +202,9 @@ public class AccountTests
         h.Run("type EmailAddressChange.emailAddress gina@example.org", "type EmailAddressChange.password secret2",
             "call EmailAddressChange.OnOkClick");
         Assert.Equal(L("Account.PasswordWrong"), Error(h, "EmailAddressChange"));
-        h.Run("type EmailAddressChange.password secret1", "call EmailAddressChange.OnOkClick", "call EmailAddressChange.OnSuccessOkClick");
+        h.Run("type EmailAddressChange.password secret1");
+        Assert.DoesNotContain("secret1", Sent(h, "call EmailAddressChange.OnOkClick")[0]);
+        h.Run("call EmailAddressChange.OnOkClick", "call EmailAddressChange.OnSuccessOkClick");
         Assert.True(h.IsShown("emailAddress [input \"gina@example.org\"]"));
         Assert.Equal("gina@example.com", CustomPlayerPrefs.EmailAddressOld);
         h.Run("call Profile.OnEmailAddressClick");
@@ -194,7 +231,11 @@ public class AccountTests
         Assert.Equal("", h.Get<string>("PasswordChange.currentPassword.inputField.text"));
         h.Run("type PasswordChange.currentPassword secret1", "type PasswordChange.newPassword abc", "call PasswordChange.OnOkClick");
         Assert.Equal(L("Account.PasswordTooShort", 6), Error(h, "PasswordChange"));
-        h.Run("type PasswordChange.newPassword secret2", "call PasswordChange.OnOkClick");
+        h.Run("type PasswordChange.newPassword secret2");
+        var sent = Sent(h, "call PasswordChange.OnOkClick");
+        Assert.DoesNotContain("secret", sent[0]);
+        Assert.Contains("password=secret1&password_new=secret2", sent[1]);
+        h.Run("call PasswordChange.OnOkClick");
         Assert.Equal(1f, Alpha(h, "Profile.input"));
         Assert.Equal("secret2", h.Server.Find("anna@example.com").password);
         h.Restart();

@@ -91,8 +91,11 @@ public class GameTests
         Assert.True(h.Get<CanvasGroup>("Game.characterButtonContainer").interactable);
         h.Run("click Game.characterButtons[1]", "click Game.scoreToggles[4]", "click Game.scoreInput.scoreCancelButton");
         Assert.Equal(0, h.Get<int>("GameManager.Players[0].score"));
-        h.Run("click Game.characterButtons[0]", "click Game.scoreToggles[2]", "click Game.scoreToggles[3]", "click Game.scoreToggles[7]",
-            "click Game.scoreConfirmButton");
+        h.Run("click Game.characterButtons[0]", "click Game.scoreToggles[2]", "click Game.scoreToggles[3]", "click Game.scoreToggles[4]",
+            "click Game.scoreToggles[4]", "set Game.scoreToggles[4].toggle.interactable false");
+        Assert.True(h.IsShown("scoreConfirmButton [button]"));
+        Assert.Contains("not interactable", h.Host.Run("click Game.scoreToggles[4]"));
+        h.Run("click Game.scoreToggles[7]", "click Game.scoreConfirmButton");
         Assert.Equal(18, h.Get<int>("GameManager.Players[0].score"));
         Assert.Equal("18", h.Get<string>("Game.playerDisplays[0].scoreInputField.text"));
         var saved = h.Server.Find("anna@example.com").scores.Single();

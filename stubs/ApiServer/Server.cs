@@ -1,13 +1,15 @@
-// Stand-in for the game's web API (not the game's server): accounts and sessions in memory, JSON over HTTP GET.
+// Stand-in for the game's web API (not the game's server): accounts and sessions in memory, form-encoded HTTP POSTs answered with JSON.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
+using System.Web;
 using Newtonsoft.Json.Linq;
 
 namespace ApiServer
@@ -71,10 +73,15 @@ namespace ApiServer
                     return;
                 }
                 var path = context.Request.Url.AbsolutePath.Trim('/');
+                string form;
+                using (var reader = new StreamReader(context.Request.InputStream))
+                {
+                    form = reader.ReadToEnd();
+                }
                 JObject answer;
                 lock (accounts)
                 {
-                    answer = Answer(path.EndsWith(".php") ? path.Substring(0, path.Length - 4) : path, context.Request.QueryString);
+                    answer = Answer(path.EndsWith(".php") ? path.Substring(0, path.Length - 4) : path, HttpUtility.ParseQueryString(form));
                 }
                 context.Response.StatusCode = answer == null ? 404 : 200;
                 context.Response.ContentType = "application/json";

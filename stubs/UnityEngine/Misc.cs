@@ -118,7 +118,8 @@ namespace UnityEngine
         volatile bool done;
         string m_Text = "", m_Error;
 
-        public WWW(string url)
+        // A POST of the form-encoded postData, as Unity's WWW sends it.
+        public WWW(string url, byte[] postData)
         {
             this.url = url;
             Interlocked.Increment(ref Engine.pendingRequests);
@@ -126,7 +127,9 @@ namespace UnityEngine
             {
                 try
                 {
-                    using (var response = await client.GetAsync(url))
+                    var content = new ByteArrayContent(postData);
+                    content.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/x-www-form-urlencoded");
+                    using (var response = await client.PostAsync(url, content))
                     {
                         m_Text = await response.Content.ReadAsStringAsync();
                         if (!response.IsSuccessStatusCode)

@@ -38,6 +38,11 @@ public class User
         }
     }
 
+    public User Copy()
+    {
+        return (User)MemberwiseClone();
+    }
+
     public static User Parse(JObject login)
     {
         DateTime dateOfBirth;

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Text;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -28,7 +29,9 @@ public class WebRequest
             yield return null;
         }
 
-        www = new WWW(url);
+        // the parameters travel form-encoded in the body of a POST, not in the URL
+        string[] parts = url.Split(new[] { '?' }, 2);
+        www = new WWW(parts[0], Encoding.UTF8.GetBytes(parts.Length > 1 ? parts[1] : string.Empty));
         float timeout = Time.realtimeSinceStartup + Singleton<GameManager>.Instance.webRequestTimeout;
 
         while (!www.isDone && Time.realtimeSinceStartup < timeout)
@@ -46,6 +49,13 @@ public class WebRequest
             {
                 Result = null;
             }
+        }
+
+        if (!www.isDone)
+        {
+            // timed out: the request is given up
+            www.Dispose();
+            www = null;
         }
     }
 

@@ -67,6 +67,7 @@ public class GameManager : Singleton<GameManager>
     public User User
     {
         get { return user; }
+        set { user = value; }
     }
 
     public bool IsSigningIn

@@ -291,7 +291,7 @@ public class Game : Singleton<Game> {
 	private void OnScoreToggleValueChanged(bool isOn) {
 		if(isOn) {
 			scoreConfirmButton.Show();
-		} else {
+		} else if(!System.Array.Exists(scoreToggles, scoreToggle => scoreToggle.toggle.isOn && !scoreToggle.isMultiplier)) {
 			scoreConfirmButton.Hide();
 		}
 	}

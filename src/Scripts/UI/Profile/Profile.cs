@@ -129,6 +129,7 @@ public class Profile : MonoBehaviour
         progressBar.StartProgress();
 
         User user = Singleton<GameManager>.Instance.User;
+        User savedUser = user.Copy();
 
         if (maleToggle.toggle.isOn)
         {
@@ -164,6 +165,15 @@ public class Profile : MonoBehaviour
 
         progressBar.StopProgress();
         dashboard.canvasGroup.interactable = true;
+
+        if (request.GetChildErrorCode("updateprofile") != 0)
+        {
+            // not saved: the user stays as the server has it, the profile stays open
+            Singleton<GameManager>.Instance.User = savedUser;
+            dashboard.userName.text = savedUser.Name;
+            yield break;
+        }
+
         dashboard.HideProfile();
     }
 }

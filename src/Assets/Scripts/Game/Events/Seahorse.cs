@@ -49,6 +49,7 @@ public class Seahorse : MonoBehaviour
 	private void OnDestroy()
 	{
 		colorSequence.Kill();
+		rectTransform.DOKill();
 	}
 
 	private void LoopColors()
