@@ -12,12 +12,12 @@ public class AnchorEvent : StepSequence
         var column = Utility.RandomElement(GameManager.Instance.columns);
         columnFill.color = column.color;
         text.Arguments = new object[] { column.Adjective };
-        Utility.Show(GameManager.Instance.nextButton, hide: false);
+        Utility.Show(GameManager.Instance.nextButton, isIndependentUpdate: false);
     }
 
     public void OnDoneClick()
     {
-        Utility.Hide(GameManager.Instance.backButton, hide: false);
-        Game.Instance.CompleteRandomEvent(Utility.Hide(canvasGroup, hide: false).WaitForCompletion());
+        Utility.Hide(GameManager.Instance.backButton, isIndependentUpdate: false);
+        Game.Instance.CompleteRandomEvent(Utility.Hide(canvasGroup, isIndependentUpdate: false).WaitForCompletion());
     }
 }

@@ -10,11 +10,11 @@ public class AnchorEvent2 : Step
     public override Tween Show(bool isForwards)
     {
         var sequence = DOTween.Sequence();
-        sequence.Append(Utility.Show(canvasGroup, hide: false));
-        sequence.Join(Utility.Show(column, hide: false));
+        sequence.Append(Utility.Show(canvasGroup, isIndependentUpdate: false));
+        sequence.Join(Utility.Show(column, isIndependentUpdate: false));
         if (isForwards)
         {
-            sequence.Join(Utility.Show(GameManager.Instance.backButton, hide: false));
+            sequence.Join(Utility.Show(GameManager.Instance.backButton, isIndependentUpdate: false));
         }
         else
         {
@@ -26,12 +26,12 @@ public class AnchorEvent2 : Step
     public override Tween Hide(bool isForwards)
     {
         var sequence = DOTween.Sequence();
-        sequence.Append(Utility.Hide(canvasGroup, hide: false));
-        sequence.Join(Utility.Hide(column, hide: false));
+        sequence.Append(Utility.Hide(canvasGroup, isIndependentUpdate: false));
+        sequence.Join(Utility.Hide(column, isIndependentUpdate: false));
         sequence.Join(Utility.Hide(anchor));
         if (!isForwards)
         {
-            sequence.Join(Utility.Hide(GameManager.Instance.backButton, hide: false));
+            sequence.Join(Utility.Hide(GameManager.Instance.backButton, isIndependentUpdate: false));
             sequence.AppendCallback(() =>
             {
                 var rectTransform = anchor.rectTransform;
@@ -40,7 +40,7 @@ public class AnchorEvent2 : Step
                 rectTransform.anchorMax = anchorAndPivot;
                 rectTransform.anchoredPosition = Vector2.zero;
                 rectTransform.localScale = Vector3.one;
-                Utility.Init(anchor, hide: true);
+                Utility.Init(anchor, isShown: true);
             });
         }
         return sequence;

@@ -17,12 +17,12 @@ public class BombEvent : StepSequence
         columnFill.color = column.color;
         rowNumber.text = row.ToString();
         text.Arguments = new object[] { row, column.Adjective };
-        Utility.Show(GameManager.Instance.nextButton, hide: false);
+        Utility.Show(GameManager.Instance.nextButton, isIndependentUpdate: false);
     }
 
     public void OnDoneClick()
     {
-        Utility.Hide(GameManager.Instance.backButton, hide: false);
-        Game.Instance.CompleteRandomEvent(Utility.Hide(canvasGroup, hide: false).WaitForCompletion());
+        Utility.Hide(GameManager.Instance.backButton, isIndependentUpdate: false);
+        Game.Instance.CompleteRandomEvent(Utility.Hide(canvasGroup, isIndependentUpdate: false).WaitForCompletion());
     }
 }

@@ -33,28 +33,28 @@ public class Login : MonoBehaviour
         if (user != null)
         {
             // auto-login
-            Utility.Init(logo, hide: false);
+            Utility.Init(logo, isShown: false);
             if (!user.hasAgreedToPrivacyPolicy)
             {
-                Utility.Init(privacyPolicy, hide: true);
+                Utility.Init(privacyPolicy, isShown: true);
             }
             else
             {
-                Utility.Init(generalTerms, hide: true);
+                Utility.Init(generalTerms, isShown: true);
             }
         }
         else
         {
             // show
-            Utility.Init(logo, hide: true);
-            Utility.Init(login, hide: true);
+            Utility.Init(logo, isShown: true);
+            Utility.Init(login, isShown: true);
         }
     }
 
     void OnEnable()
     {
-        Utility.Init(emailAddress.errorBorder, hide: false);
-        Utility.Init(password.errorBorder, hide: false);
+        Utility.Init(emailAddress.errorBorder, isShown: false);
+        Utility.Init(password.errorBorder, isShown: false);
         errorMessage.Init(isShown: false);
     }
 
@@ -72,9 +72,9 @@ public class Login : MonoBehaviour
             return;
         }
         var sequence = DOTween.Sequence();
-        sequence.Append(Utility.Hide(login, hide: false));
-        sequence.Join(Utility.Hide(logo, hide: false));
-        sequence.Append(Utility.Show(privacyPolicy, hide: false));
+        sequence.Append(Utility.Hide(login, isIndependentUpdate: false));
+        sequence.Join(Utility.Hide(logo, isIndependentUpdate: false));
+        sequence.Append(Utility.Show(privacyPolicy, isIndependentUpdate: false));
     }
 
     public void OnLoginClick()
@@ -92,8 +92,8 @@ public class Login : MonoBehaviour
     public void OnPasswordResetClick()
     {
         var sequence = DOTween.Sequence();
-        sequence.Append(Utility.Hide(login, hide: false));
-        sequence.Append(Utility.Show(passwordReset, hide: false));
+        sequence.Append(Utility.Hide(login, isIndependentUpdate: false));
+        sequence.Append(Utility.Show(passwordReset, isIndependentUpdate: false));
     }
 
     public void OnPrivacyPolicyDenyClick()
@@ -103,9 +103,9 @@ public class Login : MonoBehaviour
             GameManager.Instance.ResetUser();
         }
         var sequence = DOTween.Sequence();
-        sequence.Append(Utility.Hide(privacyPolicy, hide: false));
-        sequence.Append(Utility.Show(login, hide: false));
-        sequence.Join(Utility.Show(logo, hide: false));
+        sequence.Append(Utility.Hide(privacyPolicy, isIndependentUpdate: false));
+        sequence.Append(Utility.Show(login, isIndependentUpdate: false));
+        sequence.Join(Utility.Show(logo, isIndependentUpdate: false));
     }
 
     public void OnPrivacyPolicyAgreeClick()
@@ -114,8 +114,8 @@ public class Login : MonoBehaviour
         if (user == null || !user.hasAgreedToGeneralTerms)
         {
             var sequence = DOTween.Sequence();
-            sequence.Append(Utility.Hide(privacyPolicy, hide: false));
-            sequence.Append(Utility.Show(generalTerms, hide: false));
+            sequence.Append(Utility.Hide(privacyPolicy, isIndependentUpdate: false));
+            sequence.Append(Utility.Show(generalTerms, isIndependentUpdate: false));
         }
         else
         {
@@ -131,9 +131,9 @@ public class Login : MonoBehaviour
             GameManager.Instance.ResetUser();
         }
         var sequence = DOTween.Sequence();
-        sequence.Append(Utility.Hide(generalTerms, hide: false));
-        sequence.Append(Utility.Show(login, hide: false));
-        sequence.Join(Utility.Show(logo, hide: false));
+        sequence.Append(Utility.Hide(generalTerms, isIndependentUpdate: false));
+        sequence.Append(Utility.Show(login, isIndependentUpdate: false));
+        sequence.Join(Utility.Show(logo, isIndependentUpdate: false));
     }
 
     public void OnGeneralTermsAgreeClick()
@@ -159,7 +159,7 @@ public class Login : MonoBehaviour
     {
         var progressBar = GameManager.Instance.progressBar;
         progressBar.StartProgress();
-        var hideGeneralTermsTween = Utility.Hide(generalTerms, hide: false);
+        var hideGeneralTermsTween = Utility.Hide(generalTerms, isIndependentUpdate: false);
         var emailAddressString = emailAddress.inputField.text;
         var passwordString = password.inputField.text;
         var request = new WebRequest(WebRequest.CreateBaseLoginUrl("CreateAccount", emailAddressString, passwordString));
@@ -169,7 +169,7 @@ public class Login : MonoBehaviour
             yield return hideGeneralTermsTween.WaitForCompletion();
         }
         progressBar.StopProgress();
-        Utility.Show(logo, hide: false);
+        Utility.Show(logo, isIndependentUpdate: false);
         var errorCode = request.GetChildErrorCode("login");
         if (errorCode == 0)
         {
@@ -177,18 +177,18 @@ public class Login : MonoBehaviour
             GameManager.Instance.ParseUser(request.Result, create: true);
             CustomPlayerPrefs.SaveLoginCredentials(emailAddressString, passwordString);
             accountCreationSuccessEmailAddress.text = emailAddressString;
-            Utility.Show(accountCreationSuccess, hide: false);
+            Utility.Show(accountCreationSuccess, isIndependentUpdate: false);
         }
         else
         {
-            Utility.Show(login, hide: false);
+            Utility.Show(login, isIndependentUpdate: false);
             // error message
             switch (errorCode)
             {
                 case 1: // AccountInvalid
                     errorMessage.Show(LocalizationManager.Instance.GetLocalizedString(createCredentialsInvalidKey));
-                    Utility.Show(emailAddress.errorBorder, hide: false);
-                    Utility.Show(password.errorBorder, hide: false);
+                    Utility.Show(emailAddress.errorBorder, isIndependentUpdate: false);
+                    Utility.Show(password.errorBorder, isIndependentUpdate: false);
                     break;
                 case 2: // EmailAddressInvalid
                     ShowEmailAddressInvalid();
@@ -198,7 +198,7 @@ public class Login : MonoBehaviour
                     break;
                 case 4: // EmailAddressAlreadyUsed
                     errorMessage.Show(LocalizationManager.Instance.GetLocalizedString(createEmailAddressAlreadyUsedKey));
-                    Utility.Show(emailAddress.errorBorder, hide: false);
+                    Utility.Show(emailAddress.errorBorder, isIndependentUpdate: false);
                     break;
                 case 5: // CreateServerFailed
                     errorMessage.Show(LocalizationManager.Instance.GetLocalizedString(createServerFailedKey));
@@ -238,16 +238,16 @@ public class Login : MonoBehaviour
                 if (!user.hasAgreedToPrivacyPolicy)
                 {
                     var sequence = DOTween.Sequence();
-                    sequence.Append(Utility.Hide(login, hide: false));
-                    sequence.Join(Utility.Hide(logo, hide: false));
-                    sequence.Append(Utility.Show(privacyPolicy, hide: false));
+                    sequence.Append(Utility.Hide(login, isIndependentUpdate: false));
+                    sequence.Join(Utility.Hide(logo, isIndependentUpdate: false));
+                    sequence.Append(Utility.Show(privacyPolicy, isIndependentUpdate: false));
                 }
                 else if (!user.hasAgreedToGeneralTerms)
                 {
                     var sequence = DOTween.Sequence();
-                    sequence.Append(Utility.Hide(login, hide: false));
-                    sequence.Join(Utility.Hide(logo, hide: false));
-                    sequence.Append(Utility.Show(generalTerms, hide: false));
+                    sequence.Append(Utility.Hide(login, isIndependentUpdate: false));
+                    sequence.Join(Utility.Hide(logo, isIndependentUpdate: false));
+                    sequence.Append(Utility.Show(generalTerms, isIndependentUpdate: false));
                 }
                 else
                 {
@@ -256,8 +256,8 @@ public class Login : MonoBehaviour
                 break;
             case 1: // AccountInvalid
                 errorMessage.Show(LocalizationManager.Instance.GetLocalizedString(loginCredentialsInvalidKey));
-                Utility.Show(emailAddress.errorBorder, hide: false);
-                Utility.Show(password.errorBorder, hide: false);
+                Utility.Show(emailAddress.errorBorder, isIndependentUpdate: false);
+                Utility.Show(password.errorBorder, isIndependentUpdate: false);
                 break;
             case 2: // CredentialsWrong
                 ShowLoginCredentialsWrong();
@@ -274,31 +274,31 @@ public class Login : MonoBehaviour
     void ShowEmailAddressInvalid()
     {
         errorMessage.Show(LocalizationManager.Instance.GetLocalizedString(createEmailAddressInvalidKey));
-        Utility.Show(emailAddress.errorBorder, hide: false);
+        Utility.Show(emailAddress.errorBorder, isIndependentUpdate: false);
     }
 
     void ShowPasswordTooShort()
     {
         errorMessage.Show(LocalizationManager.Instance.GetLocalizedString(createPasswordTooShortKey, GameManager.Instance.minPasswordLength));
-        Utility.Show(password.errorBorder, hide: false);
+        Utility.Show(password.errorBorder, isIndependentUpdate: false);
     }
 
     void ShowLoginCredentialsWrong()
     {
         errorMessage.Show(LocalizationManager.Instance.GetLocalizedString(loginCredentialsWrongKey));
-        Utility.Show(emailAddress.errorBorder, hide: false);
-        Utility.Show(password.errorBorder, hide: false);
+        Utility.Show(emailAddress.errorBorder, isIndependentUpdate: false);
+        Utility.Show(password.errorBorder, isIndependentUpdate: false);
     }
 
     void ResetErrors()
     {
         errorMessage.Hide();
-        Utility.Hide(emailAddress.errorBorder, hide: false);
-        Utility.Hide(password.errorBorder, hide: false);
+        Utility.Hide(emailAddress.errorBorder, isIndependentUpdate: false);
+        Utility.Hide(password.errorBorder, isIndependentUpdate: false);
     }
 
     void Next()
     {
-        GameManager.Instance.SwitchActiveScene("Dashboard", Utility.Hide(canvasGroup, hide: false).WaitForCompletion());
+        GameManager.Instance.SwitchActiveScene("Dashboard", Utility.Hide(canvasGroup, isIndependentUpdate: false).WaitForCompletion());
     }
 }

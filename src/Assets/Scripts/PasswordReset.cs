@@ -20,10 +20,10 @@ public class PasswordReset : MonoBehaviour
 
     void OnEnable()
     {
-        Utility.Init(input, hide: true);
-        Utility.Init(success, hide: false);
+        Utility.Init(input, isShown: true);
+        Utility.Init(success, isShown: false);
         emailAddress.inputField.text = loginEmailAddress.inputField.text;
-        Utility.Init(emailAddress.errorBorder, hide: false);
+        Utility.Init(emailAddress.errorBorder, isShown: false);
         errorMessage.Init(isShown: false);
     }
 
@@ -35,7 +35,7 @@ public class PasswordReset : MonoBehaviour
             return;
         }
         errorMessage.Hide();
-        Utility.Hide(emailAddress.errorBorder, hide: false);
+        Utility.Hide(emailAddress.errorBorder, isIndependentUpdate: false);
         StartCoroutine(ResetPassword());
     }
 
@@ -68,15 +68,15 @@ public class PasswordReset : MonoBehaviour
             case 0: // success
                 emailAddressText.text = emailAddressString;
                 var sequence = DOTween.Sequence();
-                sequence.Append(Utility.Hide(input, hide: false));
-                sequence.Append(Utility.Show(success, hide: false));
+                sequence.Append(Utility.Hide(input, isIndependentUpdate: false));
+                sequence.Append(Utility.Show(success, isIndependentUpdate: false));
                 break;
             case 1: // EmailAddressInvalid
                 ShowInvalidEmailAddress();
                 break;
             case 2: // EmailAddressChangePending
                 errorMessage.Show(LocalizationManager.Instance.GetLocalizedString(emailAddressChangePendingKey));
-                Utility.Show(emailAddress.errorBorder, hide: false);
+                Utility.Show(emailAddress.errorBorder, isIndependentUpdate: false);
                 break;
             case 3: // ServerFailed
                 errorMessage.Show(LocalizationManager.Instance.GetLocalizedString(serverFailedKey));
@@ -90,13 +90,13 @@ public class PasswordReset : MonoBehaviour
     void ShowInvalidEmailAddress()
     {
         errorMessage.Show(LocalizationManager.Instance.GetLocalizedString(emailAddressInvalidKey));
-        Utility.Show(emailAddress.errorBorder, hide: false);
+        Utility.Show(emailAddress.errorBorder, isIndependentUpdate: false);
     }
 
     void Hide()
     {
         var sequence = DOTween.Sequence();
-        sequence.Append(Utility.Hide(canvasGroup, hide: false));
-        sequence.Append(Utility.Show(login, hide: false));
+        sequence.Append(Utility.Hide(canvasGroup, isIndependentUpdate: false));
+        sequence.Append(Utility.Show(login, isIndependentUpdate: false));
     }
 }

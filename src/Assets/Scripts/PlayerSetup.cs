@@ -38,9 +38,9 @@ public class PlayerSetup : MonoBehaviour
             }
         }
         UpdateNextButton();
-        Utility.Show(canvasGroup, hide: false);
-        Utility.Show(GameManager.Instance.helpButton, hide: false);
-        Utility.Show(GameManager.Instance.settingsButton.canvasGroup, hide: false);
+        Utility.Show(canvasGroup, isIndependentUpdate: false);
+        Utility.Show(GameManager.Instance.helpButton, isIndependentUpdate: false);
+        Utility.Show(GameManager.Instance.settingsButton.canvasGroup, isIndependentUpdate: false);
     }
 
     public void OnCharacterToggleClicked(CharacterToggle characterToggle)
@@ -61,14 +61,14 @@ public class PlayerSetup : MonoBehaviour
         playerName.text = characterToggle.playerName.text;
         if (string.IsNullOrEmpty(playerName.text)) playerName.text = character.Name;
         var sequence = DOTween.Sequence();
-        sequence.Append(Utility.Hide(characterSelection, hide: false));
-        sequence.Append(Utility.Show(playerSetup, hide: false));
+        sequence.Append(Utility.Hide(characterSelection, isIndependentUpdate: false));
+        sequence.Append(Utility.Show(playerSetup, isIndependentUpdate: false));
         sequence.AppendCallback(playerName.ActivateInputField);
     }
 
     public void OnPlayerNameEndEdit()
     {
-        Utility.Show(doneButton, hide: false);
+        Utility.Show(doneButton, isIndependentUpdate: false);
     }
 
     public void OnDoneClick()
@@ -81,12 +81,12 @@ public class PlayerSetup : MonoBehaviour
             UpdateNextButton();
         }
         var sequence = DOTween.Sequence();
-        sequence.Append(Utility.Hide(playerSetup, hide: false));
+        sequence.Append(Utility.Hide(playerSetup, isIndependentUpdate: false));
         sequence.AppendCallback(() =>
         {
-            Utility.Init(doneButton, hide: false);
+            Utility.Init(doneButton, isShown: false);
         });
-        sequence.Append(Utility.Show(characterSelection, hide: false));
+        sequence.Append(Utility.Show(characterSelection, isIndependentUpdate: false));
     }
 
     public void OnNextClick()
@@ -104,7 +104,7 @@ public class PlayerSetup : MonoBehaviour
             }
         }
         GameManager.Instance.StartGame(players);
-        GameManager.Instance.SwitchActiveScene(GameManager.Instance.IsTutorialEnabled ? "Tutorial" : "SharkPlacement", Utility.Hide(canvasGroup, hide: false).WaitForCompletion());
+        GameManager.Instance.SwitchActiveScene(GameManager.Instance.IsTutorialEnabled ? "Tutorial" : "SharkPlacement", Utility.Hide(canvasGroup, isIndependentUpdate: false).WaitForCompletion());
     }
 
     void UpdateNextButton()
@@ -117,11 +117,11 @@ public class PlayerSetup : MonoBehaviour
                 playerCount++;
                 if (playerCount >= 2)
                 {
-                    Utility.Init(nextButton, hide: true);
+                    Utility.Init(nextButton, isShown: true);
                     return;
                 }
             }
         }
-        Utility.Hide(nextButton, hide: false);
+        Utility.Hide(nextButton, isIndependentUpdate: false);
     }
 }

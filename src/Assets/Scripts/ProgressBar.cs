@@ -12,12 +12,12 @@ public class ProgressBar : MonoBehaviour
         anchorMax.x = 1f;
         rectTransform.anchorMax = anchorMax;
         rectTransform.DOAnchorMax(new Vector2(0f, anchorMax.y), GameManager.Instance.webRequestTimeout).SetEase(Ease.Linear);
-        Utility.Show(canvasGroup, hide: false);
+        Utility.Show(canvasGroup, isIndependentUpdate: false);
     }
 
     public void StopProgress()
     {
         rectTransform.DOKill();
-        Utility.Hide(canvasGroup, hide: false);
+        Utility.Hide(canvasGroup, isIndependentUpdate: false);
     }
 }

@@ -9,49 +9,49 @@ public static class Utility
     private const float FADE_DURATION = 0.25f;
     private static readonly Regex emailAddressRegex = new Regex(@"^[^@\s]+@[^@\s]+\.[^@\s]+$");
 
-    public static Tween Show(this CanvasGroup canvasGroup, bool hide = true)
+    public static Tween Show(this CanvasGroup canvasGroup, bool isIndependentUpdate = true)
     {
         canvasGroup.DOKill();
         canvasGroup.gameObject.SetActive(true);
         canvasGroup.interactable = true;
-        return canvasGroup.DOFade(1f, FADE_DURATION).SetEase(Ease.Linear).SetUpdate(hide);
+        return canvasGroup.DOFade(1f, FADE_DURATION).SetEase(Ease.Linear).SetUpdate(isIndependentUpdate);
     }
 
-    public static Tween Hide(this CanvasGroup canvasGroup, bool hide = true)
+    public static Tween Hide(this CanvasGroup canvasGroup, bool isIndependentUpdate = true)
     {
         canvasGroup.DOKill();
         canvasGroup.interactable = false;
-        return canvasGroup.DOFade(0f, FADE_DURATION).SetEase(Ease.Linear).SetUpdate(hide)
+        return canvasGroup.DOFade(0f, FADE_DURATION).SetEase(Ease.Linear).SetUpdate(isIndependentUpdate)
             .OnComplete(() => canvasGroup.gameObject.SetActive(false));
     }
 
-    public static void Init(this CanvasGroup canvasGroup, bool hide = true)
+    public static void Init(this CanvasGroup canvasGroup, bool isShown = true)
     {
         canvasGroup.DOKill();
-        canvasGroup.gameObject.SetActive(hide);
-        canvasGroup.alpha = hide ? 1f : 0f;
-        canvasGroup.interactable = hide;
+        canvasGroup.gameObject.SetActive(isShown);
+        canvasGroup.alpha = isShown ? 1f : 0f;
+        canvasGroup.interactable = isShown;
     }
 
-    public static Tween Show(this Graphic graphic, bool hide = true)
+    public static Tween Show(this Graphic graphic, bool isIndependentUpdate = true)
     {
         graphic.DOKill();
         graphic.gameObject.SetActive(true);
-        return graphic.DOFade(1f, FADE_DURATION).SetEase(Ease.Linear).SetUpdate(hide);
+        return graphic.DOFade(1f, FADE_DURATION).SetEase(Ease.Linear).SetUpdate(isIndependentUpdate);
     }
 
-    public static Tween Hide(this Graphic graphic, bool hide = true)
+    public static Tween Hide(this Graphic graphic, bool isIndependentUpdate = true)
     {
         graphic.DOKill();
-        return graphic.DOFade(0f, FADE_DURATION).SetEase(Ease.Linear).SetUpdate(hide)
+        return graphic.DOFade(0f, FADE_DURATION).SetEase(Ease.Linear).SetUpdate(isIndependentUpdate)
             .OnComplete(() => graphic.gameObject.SetActive(false));
     }
 
-    public static void Init(this Graphic graphic, bool hide = true)
+    public static void Init(this Graphic graphic, bool isShown = true)
     {
         graphic.DOKill();
-        graphic.gameObject.SetActive(hide);
-        graphic.SetAlpha(hide ? 1f : 0f);
+        graphic.gameObject.SetActive(isShown);
+        graphic.SetAlpha(isShown ? 1f : 0f);
     }
 
     public static void SetAlpha(this Graphic graphic, float alpha)
