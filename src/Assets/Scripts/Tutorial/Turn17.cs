@@ -17,7 +17,7 @@ public class Turn17 : TutorialStep
     protected override Tween DoShow(bool isForwards)
     {
         ScoreToggle[] scoreToggles = Singleton<Tutorial>.Instance.scoreToggles;
-        scoreToggles[1].toggle.onValueChanged.AddListener(OnScoreToggleValueChanged);
+        scoreToggles[SCORE_TOGGLE_INDEX].toggle.onValueChanged.AddListener(OnScoreToggleValueChanged);
         if (isForwards)
         {
             Singleton<Tutorial>.Instance.ScoreCharacter = marker.Character;
@@ -43,7 +43,7 @@ public class Turn17 : TutorialStep
 
     protected override Tween DoHide(bool isForwards)
     {
-        ScoreToggle scoreToggle = Singleton<Tutorial>.Instance.scoreToggles[1];
+        ScoreToggle scoreToggle = Singleton<Tutorial>.Instance.scoreToggles[SCORE_TOGGLE_INDEX];
         scoreToggle.toggle.onValueChanged.RemoveListener(OnScoreToggleValueChanged);
         Sequence tween = DOTween.Sequence();
         tween.Append(Utility.Hide(canvasGroup, false));

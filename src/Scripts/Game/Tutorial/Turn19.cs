@@ -31,11 +31,11 @@ public class Turn19 : TutorialStep
                     toggle.transform.localScale = Vector3.one;
                 }
 
-                ScoreToggle scoreToggle1 = Singleton<Tutorial>.Instance.scoreToggles[1];
-                ScoreToggle scoreToggle7 = Singleton<Tutorial>.Instance.scoreToggles[7];
+                ScoreToggle scoreToggle = Singleton<Tutorial>.Instance.scoreToggles[Turn17.SCORE_TOGGLE_INDEX];
+                ScoreToggle multiplierToggle = Singleton<Tutorial>.Instance.scoreToggles[Turn18.SCORE_TOGGLE_INDEX];
 
-                scoreToggle1.scoreTransform.anchoredPosition = Game.SCORE_TOGGLE_TARGET_DEFAULT - scoreToggle1.rectTransform.anchoredPosition;
-                scoreToggle7.scoreTransform.anchoredPosition = Game.SCORE_TOGGLE_TARGET_MULTIPLIER - scoreToggle7.rectTransform.anchoredPosition;
+                scoreToggle.scoreTransform.anchoredPosition = Game.SCORE_TOGGLE_TARGET_DEFAULT - scoreToggle.rectTransform.anchoredPosition;
+                multiplierToggle.scoreTransform.anchoredPosition = Game.SCORE_TOGGLE_TARGET_MULTIPLIER - multiplierToggle.rectTransform.anchoredPosition;
             });
 
             sequence.Join(selectedCharacterButton.canvasGroup.DOFade(0, 0.25f).From().SetEase(Ease.Linear));
@@ -65,13 +65,13 @@ public class Turn19 : TutorialStep
 
             sequence.AppendCallback(() =>
             {
-                toggles[1].scoreTransform.anchoredPosition = Vector2.zero;
-                toggles[7].scoreTransform.anchoredPosition = Vector2.zero;
+                toggles[Turn17.SCORE_TOGGLE_INDEX].scoreTransform.anchoredPosition = Vector2.zero;
+                toggles[Turn18.SCORE_TOGGLE_INDEX].scoreTransform.anchoredPosition = Vector2.zero;
             });
         }
         else
         {
-            sequence.Join(toggles[7].scoreTransform.DOAnchorPos(Vector2.zero, 0.25f));
+            sequence.Join(toggles[Turn18.SCORE_TOGGLE_INDEX].scoreTransform.DOAnchorPos(Vector2.zero, 0.25f));
         }
 
         return sequence;

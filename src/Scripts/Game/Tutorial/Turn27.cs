@@ -33,7 +33,7 @@ public class Turn27 : TutorialStep
 
             seq.AppendCallback(() =>
             {
-                scoreToggle.text.text = 7.ToString();
+                scoreToggle.text.text = ScoreToggle.MAX_SCORE.ToString();
             });
             seq.Join(Utility.Hide(canvasGroup));
             seq.Join(scoreToggle.scoreTransform.DOAnchorPos(Game.SCORE_TOGGLE_TARGET_BONUS - scoreToggle.rectTransform.anchoredPosition, 0.25f));

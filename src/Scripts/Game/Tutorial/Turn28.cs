@@ -31,7 +31,7 @@ public class Turn28 : TutorialStep
                     toggle.transform.localScale = Vector3.one;
                 }
 
-                ScoreToggle scoreToggle = Singleton<Tutorial>.Instance.scoreToggles[6];
+                ScoreToggle scoreToggle = Singleton<Tutorial>.Instance.scoreToggles[Turn27.SCORE_TOGGLE_INDEX];
 
                 scoreToggle.scoreTransform.anchoredPosition = Game.SCORE_TOGGLE_TARGET_BONUS - scoreToggle.rectTransform.anchoredPosition;
             });
@@ -48,7 +48,7 @@ public class Turn28 : TutorialStep
     {
         Singleton<Tutorial>.Instance.scoreConfirmButton.GetComponent<Button>().onClick.RemoveListener(Singleton<Tutorial>.Instance.OnNextClick);
 
-        ScoreToggle scoreToggle = Singleton<Tutorial>.Instance.scoreToggles[6];
+        ScoreToggle scoreToggle = Singleton<Tutorial>.Instance.scoreToggles[Turn27.SCORE_TOGGLE_INDEX];
 
         Sequence sequence = DOTween.Sequence();
 

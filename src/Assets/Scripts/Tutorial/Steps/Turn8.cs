@@ -46,7 +46,7 @@ public class Turn8 : TutorialStep {
 
 		Sequence sequence = DOTween.Sequence().Append(canvasGroup.Hide());
 		if (isForwards) {
-			sequence.Join(scoreToggle.scoreTransform.DOAnchorPos(new Vector2(0, -12) - scoreToggle.rectTransform.anchoredPosition, 0.25f));
+			sequence.Join(scoreToggle.scoreTransform.DOAnchorPos(Game.SCORE_TOGGLE_TARGET_DEFAULT - scoreToggle.rectTransform.anchoredPosition, 0.25f));
 		} else {
 			sequence.Join(Tutorial.Instance.scoreInput.Hide())
 			        .Join(Tutorial.Instance.characterButtons[marker.Character.id].Deselect());
