@@ -15,7 +15,7 @@ public class Turn19 : TutorialStep
         sequence.Append(Utility.Show(canvasGroup));
         sequence.Join(Utility.Show(Singleton<Tutorial>.Instance.scoreConfirmButton));
 
-        if (isForwards == false)
+        if (!isForwards)
         {
             CharacterButton selectedCharacterButton = Singleton<Tutorial>.Instance.characterButtons[marker.Character.id];
             sequence.InsertCallback(0, () =>

@@ -36,7 +36,7 @@ public class Turn21 : TutorialStep
         sequence.Append(Utility.Show(canvasGroup));
         sequence.Join(Utility.Show(Singleton<Tutorial>.Instance.flowIndicator));
 
-        if (isForwards == true)
+        if (isForwards)
         {
             sequence.Join(Utility.Show(Singleton<Tutorial>.Instance.board));
         }
@@ -51,7 +51,7 @@ public class Turn21 : TutorialStep
         sequence.Append(Utility.Hide(canvasGroup));
         sequence.Join(Utility.Hide(Singleton<Tutorial>.Instance.flowIndicator));
 
-        if (isForwards == false)
+        if (!isForwards)
         {
             sequence.Join(Utility.Hide(Singleton<Tutorial>.Instance.board));
         }

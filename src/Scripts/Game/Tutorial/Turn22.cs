@@ -15,7 +15,7 @@ public class Turn22 : TutorialStep
 
     protected override Tween DoShow(bool isForwards)
     {
-        if (isForwards == true)
+        if (isForwards)
         {
             Sequence sequence = DOTween.Sequence();
 
@@ -30,7 +30,7 @@ public class Turn22 : TutorialStep
 
     protected override Tween DoHide(bool isForwards)
     {
-        if (isForwards == true)
+        if (isForwards)
         {
             return Utility.Hide(canvasGroup);
         }

@@ -16,7 +16,7 @@ public class Turn23 : TutorialStep
 
     protected override Tween DoShow(bool isForwards)
     {
-        if (isForwards == true)
+        if (isForwards)
         {
             Sequence sequence = DOTween.Sequence();
 
@@ -32,7 +32,7 @@ public class Turn23 : TutorialStep
 
     protected override Tween DoHide(bool isForwards)
     {
-        if (isForwards == true)
+        if (isForwards)
         {
             return Utility.Hide(canvasGroup);
         }

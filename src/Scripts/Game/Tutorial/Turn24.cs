@@ -31,7 +31,7 @@ public class Turn24 : TutorialStep
 
     protected override Tween DoShow(bool isForwards)
     {
-        if (isForwards == true)
+        if (isForwards)
         {
             return Utility.Show(canvasGroup);
         }
@@ -53,7 +53,7 @@ public class Turn24 : TutorialStep
 
     protected override Tween DoHide(bool isForwards)
     {
-        if (isForwards == true)
+        if (isForwards)
         {
             Sequence sequence = DOTween.Sequence();
 

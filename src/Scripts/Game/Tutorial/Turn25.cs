@@ -50,7 +50,7 @@ public class Turn25 : TutorialStep
 
         sequence.Append(Utility.Hide(canvasGroup));
 
-        if (isForwards == true)
+        if (isForwards)
         {
             foreach (CharacterButton button in Singleton<Tutorial>.Instance.characterButtons)
             {

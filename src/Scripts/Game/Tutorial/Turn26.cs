@@ -18,7 +18,7 @@ public class Turn26 : TutorialStep
         sequence.Append(Utility.Show(canvasGroup));
         sequence.Join(Utility.Show(Singleton<Tutorial>.Instance.nextButton));
 
-        if (isForwards == true)
+        if (isForwards)
         {
             Singleton<Tutorial>.Instance.ScoreCharacter = marker.Character;
 
@@ -55,7 +55,7 @@ public class Turn26 : TutorialStep
         sequence.Append(Utility.Hide(canvasGroup));
         sequence.Join(Utility.Hide(Singleton<Tutorial>.Instance.nextButton));
 
-        if (isForwards == false)
+        if (!isForwards)
         {
             sequence.Join(Utility.Hide(Singleton<Tutorial>.Instance.scoreInput));
 

@@ -27,7 +27,7 @@ public class Turn27 : TutorialStep
         ScoreToggle scoreToggle = Singleton<Tutorial>.Instance.scoreToggles[SCORE_TOGGLE_INDEX];
         scoreToggle.toggle.onValueChanged.RemoveListener(OnScoreToggleValueChanged);
 
-        if (isForwards == true)
+        if (isForwards)
         {
             Sequence seq = DOTween.Sequence();
 

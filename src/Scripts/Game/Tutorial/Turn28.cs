@@ -15,7 +15,7 @@ public class Turn28 : TutorialStep
         sequence.Append(Utility.Show(canvasGroup));
         sequence.Join(Utility.Show(Singleton<Tutorial>.Instance.scoreConfirmButton));
 
-        if (isForwards == false)
+        if (!isForwards)
         {
             CharacterButton selectedCharacterButton = Singleton<Tutorial>.Instance.characterButtons[marker.Character.id];
             sequence.InsertCallback(0, () =>
@@ -55,7 +55,7 @@ public class Turn28 : TutorialStep
         sequence.Append(Utility.Hide(canvasGroup));
         sequence.Join(Utility.Hide(Singleton<Tutorial>.Instance.scoreConfirmButton));
 
-        if (isForwards == true)
+        if (isForwards)
         {
             sequence.Join(Utility.Hide(Singleton<Tutorial>.Instance.scoreInput));
 

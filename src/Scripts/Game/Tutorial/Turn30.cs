@@ -27,7 +27,7 @@ public class Turn30 : TutorialStep
         sequence.Append(Utility.Show(canvasGroup));
         sequence.Join(Utility.Show(Singleton<Tutorial>.Instance.flowIndicator));
 
-        if (isForwards == true)
+        if (isForwards)
         {
             sequence.Join(Utility.Show(Singleton<Tutorial>.Instance.board));
         }
@@ -42,7 +42,7 @@ public class Turn30 : TutorialStep
         sequence.Append(Utility.Hide(canvasGroup));
         sequence.Join(Utility.Hide(Singleton<Tutorial>.Instance.flowIndicator));
 
-        if (isForwards == false)
+        if (!isForwards)
         {
             sequence.Join(Utility.Hide(Singleton<Tutorial>.Instance.board));
         }

@@ -26,7 +26,7 @@ public class DateSelection : MonoBehaviour
             yearStrings[i] = (minYear + i).ToString();
 
         yearPicker.Init(yearStrings);
-        yearPicker.ItemSelected += new ScrollPicker.ScrollPickerEvent(OnDatePartSelected);
+        yearPicker.ItemSelected += OnDatePartSelected;
 
         string[] monthStrings = new string[monthLocalizationKeys.Length];
 
@@ -34,7 +34,7 @@ public class DateSelection : MonoBehaviour
             monthStrings[i] = Singleton<LocalizationManager>.Instance.GetLocalizedString(monthLocalizationKeys[i]);
 
         monthPicker.Init(monthStrings);
-        monthPicker.ItemSelected += new ScrollPicker.ScrollPickerEvent(OnDatePartSelected);
+        monthPicker.ItemSelected += OnDatePartSelected;
 
         string[] dayStrings = new string[31];
 
@@ -42,7 +42,7 @@ public class DateSelection : MonoBehaviour
             dayStrings[i] = (i + 1).ToString("00");
 
         dayPicker.Init(dayStrings);
-        dayPicker.ItemSelected += new ScrollPicker.ScrollPickerEvent(OnDatePartSelected);
+        dayPicker.ItemSelected += OnDatePartSelected;
     }
 
     private void OnEnable()

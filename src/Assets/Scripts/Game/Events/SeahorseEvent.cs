@@ -42,8 +42,7 @@ public class SeahorseEvent : MonoBehaviour
 
 	public void Catch()
 	{
-		CanvasGroup catchInteraction = seahorse.canvasGroup;
-		if(catchInteraction.interactable)
+		if(seahorse.canvasGroup.interactable)
 		{
 			seahorse.canvasGroup.interactable = false;
 			movementSequence.Kill();

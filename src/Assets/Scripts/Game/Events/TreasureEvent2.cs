@@ -62,7 +62,7 @@ public class TreasureEvent2 : Step
 				treasureChest.localScale = Vector3.zero;
 				foreach(Transform marker in markers)
 				{
-					marker.transform.localScale = Vector3.zero;
+					marker.localScale = Vector3.zero;
 				}
 				treasureChest.SetX(0);
 				character.transform.localScale = Vector3.zero;
