@@ -20,15 +20,15 @@ public class Bag : MonoBehaviour
         for (var index = 0; index < this.markers.Length; index++)
         {
             var marker = this.markers[index];
-            var markerTransform = marker.GetComponent<CanvasGroup>();
+            var markerCanvasGroup = marker.GetComponent<CanvasGroup>();
             var timeOffset = index * delay;
-            sequence.Insert(timeOffset, Utility.Show(markerTransform, false));
+            sequence.Insert(timeOffset, Utility.Show(markerCanvasGroup, false));
             sequence.Insert
                 (
                     timeOffset,
                     marker.DOAnchorPosY(marker.anchoredPosition.y + 200f, 0.5f).From().SetEase(Ease.InQuad)
                 );
-            sequence.AppendCallback(() => Utility.Init(markerTransform, false));
+            sequence.AppendCallback(() => Utility.Init(markerCanvasGroup, false));
             sequence.Append
             (
                 this.bag.DOPunchScale(punchVector, punchDuration, punchVibration, punchElasticity)

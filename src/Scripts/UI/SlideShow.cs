@@ -46,12 +46,12 @@ public class SlideShow : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
         set
         {
             var lastIndex = this.content.childCount - 1;
-            var normalized = Mathf.Clamp(value, 0, lastIndex);
-            contentTween = content.DOAnchorPosX(-normalized * content.rect.width / content.childCount, 0.5f);
-            if (normalized != currentSlideIndex)
+            var slideIndex = Mathf.Clamp(value, 0, lastIndex);
+            contentTween = content.DOAnchorPosX(-slideIndex * content.rect.width / content.childCount, 0.5f);
+            if (slideIndex != currentSlideIndex)
             {
                 var oldValue = currentSlideIndex;
-                currentSlideIndex = normalized;
+                currentSlideIndex = slideIndex;
 
                 var toShow = currentSlideIndex > 0;
                 foreach (var group in prevGroups)
@@ -100,16 +100,16 @@ public class SlideShow : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
 
     public void OnEndDrag(PointerEventData eventData)
     {
-        var normalized = Mathf.RoundToInt(-content.anchoredPosition.x * content.childCount / content.rect.width);
-        if (normalized == currentSlideIndex)
+        var slideIndex = Mathf.RoundToInt(-content.anchoredPosition.x * content.childCount / content.rect.width);
+        if (slideIndex == currentSlideIndex)
         {
             if (isNextSwipe)
-                normalized++;
+                slideIndex++;
             else
-                normalized--;
+                slideIndex--;
         }
         
-        CurrentSlideIndex = normalized;
+        CurrentSlideIndex = slideIndex;
     }
 
     public void OnPrevClick()

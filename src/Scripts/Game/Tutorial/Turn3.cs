@@ -18,9 +18,9 @@ public class Turn3 : TutorialStep
         Vector2 marker0 = markers[0].rectTransform.anchoredPosition;
         Vector2 marker1 = markers[1].rectTransform.anchoredPosition;
 
-        Vector2 c1 = (marker1 - marker0) * 0.5f;
-        center = marker0 + c1;
-        radius = c1.magnitude;
+        Vector2 halfDistance = (marker1 - marker0) * 0.5f;
+        center = marker0 + halfDistance;
+        radius = halfDistance.magnitude;
 
         int[] siblingIndices = new int[markers.Length];
         for (int i = 0; i < markers.Length; i++)

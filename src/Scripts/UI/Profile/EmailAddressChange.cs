@@ -72,8 +72,8 @@ public class EmailAddressChange : MonoBehaviour
 
     private IEnumerator ChangeEmailAddress()
     {
-        CanvasGroup canvasGroup = profile.dashboard.canvasGroup;
-        canvasGroup.interactable = false;
+        CanvasGroup dashboardCanvasGroup = profile.dashboard.canvasGroup;
+        dashboardCanvasGroup.interactable = false;
 
         ProgressBar progressBar = Singleton<GameManager>.Instance.progressBar;
         progressBar.StartProgress();
@@ -87,7 +87,7 @@ public class EmailAddressChange : MonoBehaviour
         yield return request.Send(true);
 
         progressBar.StopProgress();
-        canvasGroup.interactable = true;
+        dashboardCanvasGroup.interactable = true;
 
         int errorCode = request.GetChildErrorCode("changeemail");
 

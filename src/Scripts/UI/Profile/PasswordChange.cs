@@ -54,8 +54,8 @@ public class PasswordChange : MonoBehaviour
 
     private IEnumerator ChangePassword()
     {
-        CanvasGroup canvasGroup = profile.dashboard.canvasGroup;
-        canvasGroup.interactable = false;
+        CanvasGroup dashboardCanvasGroup = profile.dashboard.canvasGroup;
+        dashboardCanvasGroup.interactable = false;
 
         ProgressBar progressBar = Singleton<GameManager>.Instance.progressBar;
         progressBar.StartProgress();
@@ -69,7 +69,7 @@ public class PasswordChange : MonoBehaviour
         yield return request.Send(true);
 
         progressBar.StopProgress();
-        canvasGroup.interactable = true;
+        dashboardCanvasGroup.interactable = true;
 
         int errorCode = request.GetChildErrorCode("changepassword");
 

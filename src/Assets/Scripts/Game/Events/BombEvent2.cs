@@ -36,9 +36,9 @@ public class BombEvent2 : Step
 			sequence.Join(Singleton<GameManager>.Instance.backButton.Hide(false));
 			sequence.AppendCallback(() => {
 				RectTransform rectTransform = bomb.rectTransform;
-				Vector2 location = new Vector2(0.5f, 1);
-				rectTransform.anchorMin = location;
-				rectTransform.anchorMax = location;
+				Vector2 anchor = new Vector2(0.5f, 1);
+				rectTransform.anchorMin = anchor;
+				rectTransform.anchorMax = anchor;
 				rectTransform.anchoredPosition = new Vector2(0, -72);
 				rectTransform.localScale = Vector3.one;
 				bomb.Init();

@@ -7,11 +7,11 @@ public class SharkEvent1 : Step
 
 	public override Tween Show(bool isForwards)
 	{
-		Vector2 location = new Vector2(.5f, .5f);
+		Vector2 anchor = new Vector2(.5f, .5f);
 
 		Sequence sequence = DOTween.Sequence();
-		sequence.Join(shark.DOAnchorMin(location, 0.5f));
-		sequence.Join(shark.DOAnchorMax(location, 0.5f));
+		sequence.Join(shark.DOAnchorMin(anchor, 0.5f));
+		sequence.Join(shark.DOAnchorMax(anchor, 0.5f));
 		sequence.Append(canvasGroup.Show(false));
 		return sequence;
 	}

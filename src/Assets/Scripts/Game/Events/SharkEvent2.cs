@@ -35,9 +35,9 @@ public class SharkEvent2 : Step
 		{
 			sequence.Join(Singleton<GameManager>.Instance.backButton.Hide(false));
 			sequence.AppendCallback(() => {
-				Vector2 location = new Vector2(1, .5f);
-				shark.rectTransform.anchorMin = location;
-				shark.rectTransform.anchorMax = location;
+				Vector2 anchor = new Vector2(1, .5f);
+				shark.rectTransform.anchorMin = anchor;
+				shark.rectTransform.anchorMax = anchor;
 				shark.Init();
 			});
 		}
