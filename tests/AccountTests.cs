@@ -1,4 +1,4 @@
-// Tests of the account jobs (DESIGN.md, jobs 1-9) and the error codes they rest on, driven through the host's commands.
+// Tests of the account screens (login, account creation, terms, password reset, dashboard, profile) and the error codes they rest on, driven through the host's commands.
 using System.IO;
 using System.Net;
 using System.Net.Sockets;

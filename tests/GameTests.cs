@@ -1,4 +1,4 @@
-// Tests of the game's jobs (DESIGN.md, jobs 10 and 12-22) and the rules they rest on, driven through the host's commands.
+// Tests of a game, from the player setup to the credits, with settings, help and support, and the rules they rest on, driven through the host's commands.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Test of the tutorial (DESIGN.md, job 11), driven through the host's commands.
+// Test of the tutorial, driven through the host's commands.
 using System.Text;
 using Xunit;
 
